@@ -12,7 +12,13 @@ namespace LANNOTRA
         PC = 0,
         CE5,
         CE6,
-        XPE
+        XPE,
+        /// <summary>
+        /// The forms name the platforms by their CPU: PXA270 runs CE5, PXA720 runs CE6.
+        /// </summary>
+        PXA270 = CE5,
+        PXA720 = CE6,
+        XP = XPE
     };
     public static class Platform
     {
@@ -47,9 +53,9 @@ namespace LANNOTRA
         /// <returns>完整絕對路徑, ex: \hd\users\ 或者 \Program Files\CEStudio1\sample1</returns>
         public static String GetAppPath()
         {
-            // CodeBase is the path of this library's assembly, not necessarily the main
+            // CodeBase is the URI of this library's assembly, not necessarily the main
             // executable's, so the result is the folder holding this assembly.
-            String str = Assembly.GetExecutingAssembly().GetName().CodeBase.Substring(0);
+            String str = new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath;
             return System.IO.Path.GetDirectoryName(str);
         }
         /// <summary>
