@@ -306,6 +306,11 @@ namespace DCON_Utility
             Document.LoadAutoConfigCmd("AutoConfig_0.ini");
         }
 
+        private void btnExit_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+
 		/// <summary>
 		/// 清除任何使用中的資源。
 		/// </summary>
@@ -455,6 +460,7 @@ namespace DCON_Utility
             this.btnExit.Size = new System.Drawing.Size(104, 24);
             this.btnExit.TabIndex = 15;
             this.btnExit.Text = "Exit";
+            this.btnExit.Click += new System.EventHandler(this.btnExit_Click);
             // 
             // btnWriteConfig
             // 

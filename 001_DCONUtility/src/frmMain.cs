@@ -58,6 +58,8 @@ namespace DCON_Utility
 			//
 			InitializeComponent();
             Utility.Init();
+            txtStart.Text = Utility.sOption.startAddress.ToString();
+            txtEnd.Text = Utility.sOption.endAddress.ToString();
 
             // The platform index from Platform.GetPlatForm must fall inside Var.platformString, or
             // the constructor throws.

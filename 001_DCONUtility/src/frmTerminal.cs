@@ -671,6 +671,7 @@ namespace DCON_Utility
             this.cboDefault.Size = new System.Drawing.Size(182, 26);
             this.cboDefault.TabIndex = 164;
             this.cboDefault.SelectedIndexChanged += new System.EventHandler(this.cboDefault_SelectedIndexChanged);
+            this.cboDefault.Click += new System.EventHandler(this.cboDefault_Click);
             // 
             // txtAA
             // 
@@ -680,6 +681,7 @@ namespace DCON_Utility
             this.txtAA.Size = new System.Drawing.Size(61, 26);
             this.txtAA.TabIndex = 163;
             this.txtAA.Text = "1";
+            this.txtAA.TextChanged += new System.EventHandler(this.txtAA_TextChanged);
             // 
             // lbAddress
             // 
