@@ -85,8 +85,9 @@ class Port:
 
     def line(self):
         attrs = termios.tcgetattr(self.master)
-        cflag = attrs[2]
-        parity = 'N' if not cflag & termios.PARENB else ('O' if cflag & termios.PARODD else 'E')
+        iflag, cflag = attrs[0], attrs[2]
+        # a pseudo-terminal cannot hold PARENB; stubs/native/ptyioctl.c keeps it as INPCK
+        parity = 'N' if not (iflag & termios.INPCK or cflag & termios.PARENB) else ('O' if cflag & termios.PARODD else 'E')
         return BAUD.get(attrs[5]), parity + '8' + ('2' if cflag & termios.CSTOPB else '1')
 
     def slot(self):

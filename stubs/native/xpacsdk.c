@@ -3,7 +3,8 @@
  * the last error, digital and analog I/O per slot (inputs are wired back to the slot's outputs),
  * latches and counters, the watchdogs, slot interrupts, LEDs and port registers. uart_Open opens
  * a serial port by name ("COM2,9600,N,8,1"), such as the ports of the module emulator
- * (stubs/modemu.py) in the working folder. */
+ * (stubs/modemu.py) in the working folder. The environment sets the serial number (XPAC_SERIAL),
+ * the rotary switch (XPAC_ROTARY) and the DIP switch (XPAC_DIP). */
 #include <errno.h>
 #include <fcntl.h>
 #include <math.h>
@@ -68,7 +69,7 @@ static struct { int enabled; uint32_t time; struct timespec refreshed; } wdt[2];
 static int fail(uint32_t code) { last_error = code; return 0; }
 static void put(char *buf, const char *s) { strcpy(buf, s); }
 
-void pac_GetSerialNumber(char *buf) { put(buf, "0D0E1A2B3C4D5E6F"); }
+void pac_GetSerialNumber(char *buf) { const char *s = getenv("XPAC_SERIAL"); snprintf(buf, 32, "%s", s ? s : "0D0E1A2B3C4D5E6F"); }
 void pac_GetSDKVersion(char *buf) { put(buf, "2.0.1.0"); }
 void pac_GetBackplaneID(char *buf) { put(buf, "BP-4S-1.02"); }
 void pac_GetCPUVersion(char *buf) { put(buf, "ARM9-1.2"); }

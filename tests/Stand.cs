@@ -1,0 +1,69 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the tests in the test folder with the module emulator serving COM1 (backplane) and COM2
+/// there, and an Xvfb display when none is set.
+/// </summary>
+public class Stand : IDisposable
+{
+    private Process emulator, display;
+
+    public Stand()
+    {
+        Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+        string root = Path.GetFullPath(Path.Combine(Environment.CurrentDirectory, "../../../.."));
+        foreach (string f in new[] { "BACKPLANE_SLOT", "COM1", "COM2" })
+        {
+            File.Delete(f);
+        }
+        emulator = Start("python3", "\"" + Path.Combine(root, "stubs/modemu.py") + "\" \"" + Path.Combine(root, "stubs/modules.txt") + "\" .");
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
+        {
+            display = Start("Xvfb", ":91 -screen 0 1024x768x24");
+            Environment.SetEnvironmentVariable("DISPLAY", ":91");
+        }
+        for (int i = 0; i < 100 && !(File.Exists("COM2") && (display == null || File.Exists("/tmp/.X11-unix/X91"))); i++)
+        {
+            Thread.Sleep(50);
+        }
+    }
+
+    private static Process Start(string file, string args)
+    {
+        ProcessStartInfo p = new ProcessStartInfo(file, args);
+        p.UseShellExecute = false;
+        p.RedirectStandardOutput = true;
+        p.EnvironmentVariables.Remove("LD_PRELOAD");
+        return Process.Start(p);
+    }
+
+    public void Dispose()
+    {
+        foreach (Process p in new Process[] { emulator, display })
+        {
+            if (p != null && !p.HasExited) p.Kill();
+        }
+    }
+
+    public static object Field(object o, string name)
+    {
+        return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
+    }
+
+    public static object Call(object o, string name, params object[] args)
+    {
+        return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(o, args);
+    }
+}
+
+[CollectionDefinition("stand")]
+public class StandCollection : ICollectionFixture<Stand>
+{
+}
