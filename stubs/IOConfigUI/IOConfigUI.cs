@@ -15,6 +15,7 @@ namespace IOConfigUI
         private TextBox txtValue = new TextBox();
         private TextBox txtDescr = new TextBox();
         private Button btnApply = new Button();
+        private Button btnClose = new Button();
 
         public ModuleScreen(CIO io, bool isOffline)
         {
@@ -25,7 +26,11 @@ namespace IOConfigUI
             txtValue.SetBounds(10, 60, 200, 24);
             txtDescr.SetBounds(10, 90, 200, 24);
             btnApply.SetBounds(220, 60, 130, 26);
-            Controls.AddRange(new Control[] { lbInfo, txtValue, btnApply });
+            btnClose.SetBounds(220, 115, 130, 26);
+            btnClose.Text = "Close";
+            btnClose.DialogResult = DialogResult.Cancel;
+            CancelButton = btnClose;
+            Controls.AddRange(new Control[] { lbInfo, txtValue, btnApply, btnClose });
             if (isOffline)
             {
                 lbInfo.Text = "Slot " + io.slotLocate + ": configuration command and its description";
@@ -83,7 +88,7 @@ namespace IOConfigUI
             }
             c.ModuleID = io.module.ID;
             c.ConfigCmd.Add(txtValue.Text);
-            c.ConfigDescrName.Add("C" + (c.ConfigCmd.Count - 1).ToString("X2"));
+            c.ConfigDescrName.Add("D" + (c.ConfigCmd.Count - 1).ToString("X2"));
             c.ConfigDescr.Add(txtDescr.Text);
             Document.RaiseOfflineConfig();
             txtValue.Text = txtDescr.Text = "";
