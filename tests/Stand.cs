@@ -26,10 +26,11 @@ public class Stand : IDisposable
         emulator = Start("python3", "\"" + Path.Combine(root, "stubs/modemu.py") + "\" \"" + Path.Combine(root, "stubs/modules.txt") + "\" .");
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
         {
-            display = Start("Xvfb", ":91 -screen 0 1024x768x24");
-            Environment.SetEnvironmentVariable("DISPLAY", ":91");
+            // Xvfb writes its display number once it accepts connections.
+            display = Start("Xvfb", "-displayfd 1 -screen 0 1024x768x24");
+            Environment.SetEnvironmentVariable("DISPLAY", ":" + display.StandardOutput.ReadLine());
         }
-        for (int i = 0; i < 100 && !(File.Exists("COM2") && (display == null || File.Exists("/tmp/.X11-unix/X91"))); i++)
+        for (int i = 0; i < 100 && !File.Exists("COM2"); i++)
         {
             Thread.Sleep(50);
         }

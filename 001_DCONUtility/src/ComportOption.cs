@@ -94,9 +94,11 @@ namespace DCON_Utility
         {
             try
             {
+                short portNumber = Convert.ToInt16(txtPort.Text);
+                short timeout = Convert.ToInt16(txtTimeout.Text);
                 SearchComportOption o = Utility.sOption;
-                o.portNumber = Convert.ToInt16(txtPort.Text);
-                o.useTimeout = Convert.ToInt16(txtTimeout.Text);
+                o.portNumber = portNumber;
+                o.useTimeout = timeout;
                 for (int i = 3; i < chkBaudrate.Length; i++)
                 {
                     o.useBaudrate[i] = chkBaudrate[i].Checked;
