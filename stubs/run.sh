@@ -3,7 +3,8 @@
 #   stubs/run.sh dcon [/autoconfig]   DCON Utility, with the module emulator and platform library
 #   stubs/run.sh notepad              INotepad, with the stand-in printer
 #   stubs/run.sh xpac                 the XPacNET example, with the module emulator and SDK stand-in
-# Builds first when the program is not built; starts Xvfb when DISPLAY is unset.
+# Builds first when the program is not built, and the native stand-ins; starts Xvfb when DISPLAY
+# is unset.
 set -e
 root=$(cd "$(dirname "$0")/.." && pwd)
 case "$1" in
@@ -15,6 +16,7 @@ esac
 shift
 bin=$root/$(dirname $proj)/bin/Debug/net48
 [ -f "$bin/$exe" ] || dotnet build -nologo -v q "$root/$proj"
+make -s -C "$root/stubs/native"
 cd "$bin"
 pids=
 if [ "$exe" != INotepad.exe ]; then
