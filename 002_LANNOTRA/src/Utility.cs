@@ -62,7 +62,13 @@ namespace LANNOTRA
                 {
                     continue;
                 }
-                for (int aa = o.startAddress; aa <= o.endAddress; aa++)
+                CIO settings = new CIO();
+                SetFormat(settings, format);
+                if (!searching || IOAPI.uart_Open(o.portNumber, Var.BaudRateSelection[baud], settings.useDataBit, settings.useParity, settings.useStopBit) != 0)
+                {
+                    return;
+                }
+                for (int aa = o.startAddress; aa <= o.endAddress && searching; aa++)
                 {
                     CIO line = new CIO();
                     line.usePort = o.portNumber;
@@ -72,10 +78,6 @@ namespace LANNOTRA
                     line.useTimeout = o.useTimeout;
                     line.netAddress = (short)aa;
                     SetFormat(line, format);
-                    if (!searching || IOAPI.uart_Open(o.portNumber, Var.BaudRateSelection[baud], line.useDataBit, line.useParity, line.useStopBit) != 0)
-                    {
-                        return;
-                    }
                     EventCenter.Searching(line);
                     if (searching)
                     {
