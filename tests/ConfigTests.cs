@@ -76,6 +76,11 @@ public class ConfigTests
         Document.configArr = new ConfigData[8];
         Document.configArr[0] = Slot("AI-8", "$00F", "$00Q");
         Document.configArr[1] = Slot("DIO-16", "$00M");
+        // With nothing saved yet, loading keeps the screen's configuration and writing sends it.
+        File.Delete("AutoConfig_None.ini");
+        Document.LoadAutoConfigCmd("AutoConfig_None.ini");
+        AutoConfig.DoAutoConfiguration("AutoConfig_None.ini");
+        Assert.Equal(new object[] { "!00A1.05", "?00" }, Document.configArr[0].DebugRec.ToArray());
         Document.SaveSlotAutoConfigCmd("AutoConfig_T.ini");
         int raised = 0;
         AutoConfig.AutoConfigEventHandler count = () => raised++;

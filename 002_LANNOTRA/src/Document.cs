@@ -172,13 +172,19 @@ namespace LANNOTRA
         }
 
         /// <summary>
-        /// Reads file back into configArr and raises OfflineConfigEvent.
+        /// Reads file back into configArr and raises OfflineConfigEvent; loads nothing when there
+        /// is no file.
         /// </summary>
         public static void LoadAutoConfigCmd(string file)
         {
+            file = Path.Combine(Platform.GetAppPath(), file);
+            if (!File.Exists(file))
+            {
+                return;
+            }
             configArr = new ConfigData[8];
             ConfigData c = null;
-            foreach (string line in File.ReadAllLines(Path.Combine(Platform.GetAppPath(), file)))
+            foreach (string line in File.ReadAllLines(file))
             {
                 int eq = line.IndexOf('=');
                 if (line.StartsWith("[Slot"))
