@@ -40,14 +40,27 @@ public class NotepadTests
     }
 
     [Fact]
-    public void ReplaceAllTakesTheTypedAndTheCaseSwappedText()
+    public void ReplaceTakesTheNextMatchAndReplaceAllTheTypedAndTheCaseSwappedText()
     {
-        Form1 f = Editor("Cat cAT cat");
+        Form1 f = Editor("no printer line one");
         ReplaceForm r = (ReplaceForm)Stand.Field(f, "ReplaceF");
+        ((TextBox)Stand.Field(r, "txtFind")).Text = "line";
+        ((TextBox)Stand.Field(r, "txtReplace")).Text = "LINE";
+        Stand.Call(f, "Relpace", null, EventArgs.Empty);
+        Assert.Equal("no printer LINE one", f.GetTxt.Text);
+        f.GetTxt.Text = "Cat cAT cat";
         ((TextBox)Stand.Field(r, "txtFind")).Text = "Cat";
         ((TextBox)Stand.Field(r, "txtReplace")).Text = "dog";
         Stand.Call(f, "ReplaceAll", null, EventArgs.Empty);
         Assert.Equal("dog dog cat", f.GetTxt.Text);
+        // Closing another dialog hooks the buttons again; a click still runs Replace All once.
+        FindForm find = (FindForm)Stand.Field(f, "Find");
+        find.Show();
+        find.Close();
+        ((TextBox)Stand.Field(r, "txtFind")).Text = "o";
+        ((TextBox)Stand.Field(r, "txtReplace")).Text = "oo";
+        Stand.Call(r.ReplaceAllbtn, "OnClick", EventArgs.Empty);
+        Assert.Equal("doog doog cat", f.GetTxt.Text);
         f.Dispose();
     }
 
@@ -63,6 +76,10 @@ public class NotepadTests
         Assert.Equal("one threetwo ", f.GetTxt.Text);
         Stand.Call(f, "mrestore_Click", null, EventArgs.Empty);
         Assert.Equal("one three", f.GetTxt.Text);
+        f.GetTxt.Text = "one\ntwo\nthree";
+        f.GetTxt.Select(2, 3);
+        Stand.Call(f, "mdelete_Click", null, EventArgs.Empty);
+        Assert.Equal("onwo\nthree", f.GetTxt.Text);
         f.Dispose();
     }
 
@@ -95,10 +112,10 @@ public class NotepadTests
         f.Dispose();
         var rows = File.ReadAllLines(output).Where(l => l.StartsWith("Text ")).Select(l => l.Split(new[] { ' ' }, 4)[3]).ToList();
         Assert.Equal(new[] { "Page 1", "Page 2" }, rows.Where(r => r.StartsWith("Page ")).ToArray());
-        Assert.Equal("line64", rows[rows.IndexOf("Page 1") - 2]);
-        Assert.Equal("line65", rows[rows.IndexOf("Page 1") + 1]);
+        Assert.Equal("line63", rows[rows.IndexOf("Page 1") - 2]);
+        Assert.Equal("line64", rows[rows.IndexOf("Page 1") + 1]);
         Assert.Equal(words, string.Concat(rows.Where(r => r.StartsWith("word"))).Trim());
         Assert.Equal(5, rows.Count(r => r.StartsWith("word")));
-        Assert.True(rows.All(r => r.Length <= 140));
+        Assert.True(rows.All(r => r.Length <= 129));
     }
 }

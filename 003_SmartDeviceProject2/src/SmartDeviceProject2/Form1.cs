@@ -64,7 +64,7 @@ namespace SmartDeviceProject2
         /// Index where the next search resumes; 0 means start from the caret.
         /// </summary>
         private int PrevSearchLocation;
-        private int ReplaceLocation;
+        private int ReplaceLocation = -1;
         /// <summary>
         /// Turns on case-sensitive matching in Compare. It is set from the dialog before each
         /// search.
@@ -292,6 +292,7 @@ namespace SmartDeviceProject2
             // sfd
             // 
             this.sfd.FileName = "doc1";
+            this.sfd.AddExtension = false;
             // 
             // Form1
             // 
@@ -340,22 +341,31 @@ namespace SmartDeviceProject2
             GetTxt = txt;
         }
         /// <summary>
-        /// Hooks this form's handlers to the buttons of the current dialog instances. It must run
-        /// again whenever one of those fields is replaced.
+        /// Hooks this form's handlers to the buttons of the current dialog instances, once each. It
+        /// must run again whenever one of those fields is replaced.
         /// </summary>
         public void LoadEvent()
         {
+            Find.Findbtn.Click -= new EventHandler(Search);
             Find.Findbtn.Click += new EventHandler(Search);
+            Find.Closed -= new EventHandler(CloseFind);
             Find.Closed += new EventHandler(CloseFind);
             
+            ReplaceF.Findbtn.Click -= new EventHandler(ReplaceSearch);
             ReplaceF.Findbtn.Click += new EventHandler(ReplaceSearch);
+            ReplaceF.ReplaceAllbtn.Click -= new EventHandler(ReplaceAll);
             ReplaceF.ReplaceAllbtn.Click += new EventHandler(ReplaceAll);
+            ReplaceF.Replacebtn.Click -= new EventHandler(Relpace);
             ReplaceF.Replacebtn.Click += new EventHandler(Relpace);
+            ReplaceF.Closed -= new EventHandler(CloseReplace);
             ReplaceF.Closed += new EventHandler(CloseReplace);
             
+            FontF.OKbtn.Click -= new EventHandler(SetFont);
             FontF.OKbtn.Click += new EventHandler(SetFont);
+            FontF.Closed -= new EventHandler(CloseFont);
             FontF.Closed += new EventHandler(CloseFont);
 
+            about.Closed -= new EventHandler(CloseAbort);
             about.Closed += new EventHandler(CloseAbort);            
             GetTxt = txt;
         }
@@ -601,8 +611,8 @@ namespace SmartDeviceProject2
                 IntPtr hWnd = (IntPtr)0;
                 string PrintPageData = "";
                 string PageData = "";
-                int g_PPI_X_Scr = PrintAPI.GetDeviceCaps(PagePrint.hdc, 4);
-                int g_PPI_Y_Scr = PrintAPI.GetDeviceCaps(PagePrint.hdc, 6);
+                int g_PPI_X_Scr = PrintAPI.GetDeviceCaps(PagePrint.hdc, 88);
+                int g_PPI_Y_Scr = PrintAPI.GetDeviceCaps(PagePrint.hdc, 90);
                 int LastIndex = (txt.Text.Length - 1);
                 int i = 0;
                 int CharNum = 0;
@@ -794,7 +804,7 @@ namespace SmartDeviceProject2
             string SourceString = "";
             CutString = txt.SelectedText;
             CopyString = "";
-            int CutStringLength = txt.SelectionLength;
+            int CutStringLength = txt.SelectedText.Length;
             int CutStringLocation = txt.SelectionStart;
             SourceString = txt.Text;
             this.SourceString = txt.Text;
@@ -842,7 +852,7 @@ namespace SmartDeviceProject2
         private void mdelete_Click(object sender, EventArgs e)
         {
             string SourceString = "";
-            int CutStringLength = txt.SelectionLength;
+            int CutStringLength = txt.SelectedText.Length;
             int CutStringLocation = txt.SelectionStart;
             SourceString = txt.Text;
             this.SourceString = txt.Text;
