@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using DCON_Utility;
@@ -43,6 +44,21 @@ public class CommIOTests
         frmTerminal t = new frmTerminal();
         t.Show();
         Application.DoEvents();
+        // The saved port is shown even when the system does not list it, as sends go there.
+        Assert.Equal("COM2", ((ComboBox)Stand.Field(t, "cboComport")).Text);
+        // A timeout that is not a number is reported and nothing is sent.
+        TextBox timeout = (TextBox)Stand.Field(t, "txtTimeout");
+        string ms = timeout.Text;
+        timeout.Text = "x";
+        ((TextBox)Stand.Field(t, "txtCmd")).Text = "$01M";
+        List<string> errors = new List<string>();
+        EventCenter.ExceptionHandler note = (message, source) => errors.Add(message);
+        EventCenter.ExceptionEvent += note;
+        Stand.Answering(() => Stand.Call(t, "btnSendCmd_Click", null, EventArgs.Empty), DialogResult.OK, DialogResult.OK);
+        EventCenter.ExceptionEvent -= note;
+        Assert.Equal(new[] { "Timeout Format Error" }, errors);
+        Assert.Empty(((ListBox)Stand.Field(t, "lstCmd")).Items);
+        timeout.Text = ms;
         ((TextBox)Stand.Field(t, "txtAA")).Text = "7";
         ((ComboBox)Stand.Field(t, "cboDefault")).SelectedIndex = 1;
         Assert.Equal("$07F", ((TextBox)Stand.Field(t, "txtCmd")).Text);
@@ -54,6 +70,11 @@ public class CommIOTests
         Assert.Equal(new object[] { "Send==>$07F", "Receive==>!07A2.02" }, events.Items.Cast<object>().ToArray());
         t.Close();
         t.Dispose();
+        // A closed terminal no longer receives the library's events.
+        string rec;
+        Dcon(Line(1, 9600, 0, 0), "$01M", out rec);
+        IOAPI.uart_Close(2);
+        Assert.Equal(2, events.Items.Count);
     }
 
     [Fact]

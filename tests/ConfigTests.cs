@@ -94,5 +94,10 @@ public class ConfigTests
         Assert.Equal(1, ai.SlotStatus);
         Assert.Equal(2, dio.SlotStatus);
         Assert.NotEqual((short)0, dio.CmdExecuteStatus[0]);
+        // Configure with an empty module list (the list is filled when the screen loads) opens
+        // nothing.
+        DCON_Utility.frmAutoConfig screen = new DCON_Utility.frmAutoConfig();
+        Stand.Call(screen, "ConfigIOHandler", ((System.Windows.Forms.Button[])Stand.Field(screen, "btnConfigIO"))[0], EventArgs.Empty);
+        screen.Dispose();
     }
 }

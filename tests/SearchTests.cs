@@ -46,6 +46,18 @@ public class SearchTests
         o.useBaudrate[6] = o.useBaudrate[10] = true;
         o.useN81 = o.useEven = o.useNoChecksum = o.useChecksum = o.useDCON = o.useModbusRTU = true;
         o.useN82 = o.useOdd = false;
+        // A start address that is not a number is kept out of the options on activation, and
+        // Start Search reports it instead of searching.
+        ((TextBox)Stand.Field(main, "txtStart")).Text = "x";
+        Stand.Call(main, "frmMain_Activated", main, EventArgs.Empty);
+        Stand.Call(main, "OnFormActivated", "AI-8");
+        List<string> errors = new List<string>();
+        EventCenter.ExceptionHandler note = (message, source) => errors.Add(source);
+        EventCenter.ExceptionEvent += note;
+        ToolBarButton start = (ToolBarButton)Stand.Field(main, "tlStartSearch");
+        Stand.Answering(() => Stand.Call(main, "searchBar_ButtonClick", null, new ToolBarButtonClickEventArgs(start)), DialogResult.OK, DialogResult.OK);
+        EventCenter.ExceptionEvent -= note;
+        Assert.Equal(new[] { "Start search" }, errors);
         ((TextBox)Stand.Field(main, "txtStart")).Text = "1";
         ((TextBox)Stand.Field(main, "txtEnd")).Text = "8";
         List<string> modules = Run(() => Stand.Call(main, "StartSearch"));

@@ -2,7 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -61,6 +63,37 @@ public class Stand : IDisposable
     public static object Call(object o, string name, params object[] args)
     {
         return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(o, args);
+    }
+
+    /// <summary>
+    /// Runs act while a timer closes each modal dialog it opens with the next of answers, and
+    /// returns how many dialogs were answered.
+    /// </summary>
+    public static int Answering(Action act, params DialogResult[] answers)
+    {
+        int answered = 0;
+        Form last = null;
+        System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
+        t.Interval = 100;
+        t.Tick += delegate
+        {
+            Form d = Application.OpenForms.Cast<Form>().LastOrDefault(o => o.Modal && o.Visible);
+            if (d != null && d != last && answered < answers.Length)
+            {
+                d.DialogResult = answers[answered++];
+            }
+            last = d;
+        };
+        t.Start();
+        try
+        {
+            act();
+        }
+        finally
+        {
+            t.Dispose();
+        }
+        return answered;
     }
 }
 

@@ -15,7 +15,7 @@ namespace DCON_Utility
             InitializeComponent();
 
             // Both are static events, so these handlers run whenever Document or AutoConfig raise
-            // them.
+            // them, until Dispose removes them.
             Document.OfflineConfigEvent += new LANNOTRA.Document.OfflineConfigEventHandler(OnOfflineConfig);
             AutoConfig.AutoConfigEvent += new LANNOTRA.AutoConfig.AutoConfigEventHandler(OnAutoConfigResult);
 
@@ -177,9 +177,9 @@ namespace DCON_Utility
             cio.useTimeout = 100;
             cio.module.Firmware = "00.00";
 
-            // Index 0 is the "Empty" entry added in LoadIOList. This needs the list to have been
-            // filled, since with no items SelectedIndex is -1.
-            cio.module.ID = cboConfigIO[selectSlot].Items[cboConfigIO[selectSlot].SelectedIndex].ToString();
+            // Index 0 is the "Empty" entry added in LoadIOList. With no item selected (an empty
+            // list, or typed text) the ID is empty, and like "Empty" no screen loads.
+            cio.module.ID = Convert.ToString(cboConfigIO[selectSlot].SelectedItem);
 
             Console.WriteLine("slectid ={0} {1}\n" , cio.module.ID , selectSlot);
             // The settings are passed by ref, so the module INI may replace the defaults set
@@ -318,6 +318,8 @@ namespace DCON_Utility
 		{
 			if( disposing )
 			{
+				Document.OfflineConfigEvent -= new LANNOTRA.Document.OfflineConfigEventHandler(OnOfflineConfig);
+				AutoConfig.AutoConfigEvent -= new LANNOTRA.AutoConfig.AutoConfigEventHandler(OnAutoConfigResult);
 				if (components != null) 
 				{
 					components.Dispose();

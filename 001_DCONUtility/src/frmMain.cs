@@ -101,7 +101,14 @@ namespace DCON_Utility
         private void OnFormActivated(string id)
         {
             activated = true;
-            ShowSearchOption();
+            try
+            {
+                ShowSearchOption();
+            }
+            catch (Exception)
+            {
+                // A range that is not a number is not saved here; Start Search reports it.
+            }
             Cursor.Current = current;
             statusBar.Text = "";
             Application.DoEvents();
@@ -279,7 +286,14 @@ namespace DCON_Utility
                     showCOMOption();
                     break;
                 case 1:
-                    StartSearch();
+                    try
+                    {
+                        StartSearch();
+                    }
+                    catch (Exception err)
+                    {
+                        EventCenter.Raise(err.Message, "Start search");
+                    }
                     break;
                 case 2:
                     StopSearch();
@@ -319,7 +333,7 @@ namespace DCON_Utility
                 else
                 {
                     // Convert.ToInt16 throws on empty or non-numeric text and on values outside
-                    // the short range, and nothing here catches it.
+                    // the short range; the toolbar handler reports it and no search starts.
                     Utility.sOption.startAddress = Convert.ToInt16(txtStart.Text);
                     Utility.sOption.endAddress = Convert.ToInt16(txtEnd.Text);
                     Document.SaveSearchOption();
@@ -429,7 +443,7 @@ namespace DCON_Utility
                         // On failure the cursor is restored here; on success it is restored by
                         // OnFormActivated when the form becomes active again.
                         Cursor.Current = current ;
-                        Utility.CloseCom(port);
+                        Utility.CloseCom(myIO.usePort);
                         EventCenter.Raise(err.Message, "Load " + myIO.module.ID + " UI Failed ");
                     }
                 }
@@ -466,7 +480,7 @@ namespace DCON_Utility
                     catch (Exception err)
                     {
                         Cursor.Current = current;
-                        Utility.CloseCom(port);
+                        Utility.CloseCom(myIO.usePort);
                         EventCenter.Raise(err.Message, "Load " + myIO.module.ID + " UI Failed ");
                     }
                 }
@@ -560,7 +574,14 @@ namespace DCON_Utility
         /// </summary>
         private void frmMain_Activated(object sender, System.EventArgs e)
         {
-            ShowSearchOption();
+            try
+            {
+                ShowSearchOption();
+            }
+            catch (Exception)
+            {
+                // A range that is not a number is not saved here; Start Search reports it.
+            }
             activated = true;
         }
 

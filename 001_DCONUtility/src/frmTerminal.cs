@@ -71,7 +71,7 @@ namespace DCON_Utility
 		{
             InitializeComponent();
             // These handlers are attached to static events, so EventCenter keeps a reference to
-            // this form.
+            // this form until Dispose removes them.
             LANNOTRA.EventCenter.doConfigEvent += new LANNOTRA.EventCenter.ConfigEventHandler(OnConfigEvent);
             LANNOTRA.EventCenter.ExceptionEvent += new LANNOTRA.EventCenter.ExceptionHandler(OnExceptionMessage);
 		}
@@ -135,10 +135,10 @@ namespace DCON_Utility
                 serneric++;
             }
 
-            // If the configured port is not among the system ports, the first listed port is
-            // selected.
+            // If the configured port is not among the system ports, it is listed after them and
+            // selected, so the box shows the port that sends use.
             if (selIndex == -1)
-                cboComport.SelectedIndex = 0;
+                cboComport.SelectedIndex = cboComport.Items.Add(portName);
             else
                 cboComport.SelectedIndex = selIndex;
 
@@ -197,8 +197,16 @@ namespace DCON_Utility
 
             short err = -1;
             // The timeout is read from the text box at each send, in ms, so edits take effect at
-            // once.
-            io.useTimeout = Convert.ToInt16(txtTimeout.Text);
+            // once. Text that is not a number is reported and nothing is sent.
+            try
+            {
+                io.useTimeout = Convert.ToInt16(txtTimeout.Text);
+            }
+            catch (Exception e0)
+            {
+                EventCenter.Raise("Timeout Format Error", e0.Message);
+                return;
+            }
             // Combo index to library protocol code: 0 -> 0, 1 -> 1, 2 -> 3.
             io.useProtocol = 0;
             if (cboProtocol.SelectedIndex == 0)
@@ -568,6 +576,8 @@ namespace DCON_Utility
         {
             if ( disposing )
             {
+                LANNOTRA.EventCenter.doConfigEvent -= new LANNOTRA.EventCenter.ConfigEventHandler(OnConfigEvent);
+                LANNOTRA.EventCenter.ExceptionEvent -= new LANNOTRA.EventCenter.ExceptionHandler(OnExceptionMessage);
                 if (components != null)
                 {
                     components.Dispose();
