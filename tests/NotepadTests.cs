@@ -71,6 +71,7 @@ public class NotepadTests
         f.GetTxt.Select(4, 4);
         Stand.Call(f, "mcut_Click", null, EventArgs.Empty);
         Assert.Equal("one three", f.GetTxt.Text);
+        Assert.True((bool)Stand.Field(f, "dirty"));
         f.GetTxt.SelectionStart = 9;
         Stand.Call(f, "mpaste_Click", null, EventArgs.Empty);
         Assert.Equal("one threetwo ", f.GetTxt.Text);
@@ -100,6 +101,33 @@ public class NotepadTests
     }
 
     [Fact]
+    public void CancellingAPromptOrAFileDialogKeepsTheText()
+    {
+        string doc1 = Path.GetFullPath("doc1.txt"), saved = Path.GetFullPath("open.txt");
+        File.Delete(doc1);
+        File.WriteAllText(saved, "from disk");
+        Form1 f = Editor("draft one");
+        f.GetTxt.Select(0, 6);
+        Stand.Call(f, "mcut_Click", null, EventArgs.Empty);
+        // Yes to the save prompt, then Cancel in the save dialog: nothing is cleared or written.
+        Assert.Equal(2, Stand.Answering(() => Stand.Call(f, "mnew_Click", null, EventArgs.Empty), DialogResult.Yes, DialogResult.Cancel));
+        Assert.Equal("one", f.GetTxt.Text);
+        // The document still has no name, so Save asks again; a cancelled Save As writes nothing.
+        Assert.Equal(1, Stand.Answering(() => Stand.Call(f, "msave_Click", null, EventArgs.Empty), DialogResult.Cancel));
+        Assert.Equal(1, Stand.Answering(() => Stand.Call(f, "msaveas_Click", null, EventArgs.Empty), DialogResult.Cancel));
+        Assert.False(File.Exists(doc1));
+        // A cancelled Open keeps the edits, even with the last file's name left in the dialog.
+        ((OpenFileDialog)Stand.Field(f, "ofd")).FileName = saved;
+        Assert.Equal(1, Stand.Answering(() => Stand.Call(f, "mopen_Click", null, EventArgs.Empty), DialogResult.Cancel));
+        Assert.Equal("one", f.GetTxt.Text);
+        // Cancel at the prompt keeps the window open.
+        System.ComponentModel.CancelEventArgs closing = new System.ComponentModel.CancelEventArgs();
+        Assert.Equal(1, Stand.Answering(() => Stand.Call(f, "Form1_Closing", null, closing), DialogResult.Cancel));
+        Assert.True(closing.Cancel);
+        f.Dispose();
+    }
+
+    [Fact]
     public void PrintWrapsRowsAndNumbersPages()
     {
         string output = Path.GetFullPath("printer-output.txt");
@@ -108,7 +136,6 @@ public class NotepadTests
         string words = string.Join(" ", Enumerable.Range(1, 90).Select(n => "word" + n));
         Form1 f = Editor(string.Join("\n", Enumerable.Range(1, 120).Select(n => "line" + n)) + "\n" + words + "\nend.");
         Stand.Call(f, "mprint_Click", null, EventArgs.Empty);
-        Environment.SetEnvironmentVariable("CEPRINTER", null);
         f.Dispose();
         var rows = File.ReadAllLines(output).Where(l => l.StartsWith("Text ")).Select(l => l.Split(new[] { ' ' }, 4)[3]).ToList();
         Assert.Equal(new[] { "Page 1", "Page 2" }, rows.Where(r => r.StartsWith("Page ")).ToArray());
@@ -117,5 +144,15 @@ public class NotepadTests
         Assert.Equal(words, string.Concat(rows.Where(r => r.StartsWith("word"))).Trim());
         Assert.Equal(5, rows.Count(r => r.StartsWith("word")));
         Assert.True(rows.All(r => r.Length <= 129));
+        // A one-character document ends after one page.
+        f = Editor("a");
+        System.Threading.Thread print = new System.Threading.Thread(() => Stand.Call(f, "mprint_Click", null, EventArgs.Empty));
+        print.Start();
+        bool ended = print.Join(5000);
+        if (!ended) print.Abort();
+        Environment.SetEnvironmentVariable("CEPRINTER", null);
+        f.Dispose();
+        Assert.True(ended);
+        Assert.Equal(new[] { "a", "Page 1" }, File.ReadAllLines(output).Where(l => l.StartsWith("Text ")).Select(l => l.Split(new[] { ' ' }, 4)[3]).ToArray());
     }
 }

@@ -129,3 +129,12 @@ int EndDoc(void *hdc)
 }
 
 int DeleteDC(void *hdc) { return hdc != NULL; }
+
+/* Frees a font; only the newest one can be given back, as the program holds one at a time. */
+int DeleteObject(void *obj)
+{
+    intptr_t i = (intptr_t)obj - 0x100;
+    if (i < 0 || i >= font_count) return 0;
+    if (i == font_count - 1) font_count--;
+    return 1;
+}

@@ -1,4 +1,4 @@
-/* Stand-in for the controller SDK XPacSDK_CE.dll (and PurgeComm of kernel32.dll), built as
+/* Stand-in for the controller SDK XPacSDK_CE.dll (and PurgeComm of coredll.dll), built as
  * libXPacSDK_CE.so. It simulates one controller with four slots: identity, SRAM and EEPROM,
  * the last error, digital and analog I/O per slot (inputs are wired back to the slot's outputs),
  * latches and counters, the watchdogs, slot interrupts, LEDs and port registers. uart_Open opens
@@ -389,7 +389,7 @@ void pac_DoEvents(void)
             if (slot_state[s].callback() != 0 || slot_state[s].trigger != 1) slot_state[s].pending = 0;
 }
 
-void _pac_slot_inp(unsigned char slot, int addr) { if (slot < SLOTS) ports[addr & 0xFFFF] = slot_state[slot].regs[addr & 0xFF]; }
+unsigned char _pac_slot_inp(unsigned char slot, int addr) { return slot < SLOTS ? slot_state[slot].regs[addr & 0xFF] : 0; }
 void _pac_slot_outp(unsigned char slot, int addr, unsigned char value) { if (slot < SLOTS) slot_state[slot].regs[addr & 0xFF] = value; }
 void _pac_outp(int addr, unsigned char value) { ports[addr & 0xFFFF] = value; }
 
@@ -559,7 +559,7 @@ int uart_GetLineStatus(void *h, int pin)
     return (lines & pin) != 0;
 }
 
-/* kernel32 PurgeComm: 4 clears the output buffer, 8 the input buffer. */
+/* coredll PurgeComm: 4 clears the output buffer, 8 the input buffer. */
 int PurgeComm(void *h, uint32_t flags)
 {
     struct uart *u = handle(h);

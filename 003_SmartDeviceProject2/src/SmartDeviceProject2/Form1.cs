@@ -379,7 +379,7 @@ namespace SmartDeviceProject2
         /// the chosen filter's extension is appended. "notes" with filter 1 becomes "notes.txt",
         /// with filter 2 "notes.ini", and with filter 3 it stays as typed. An encoding taken from
         /// an opened file is kept. Otherwise .ini files get UTF-8 and the rest get UTF-16
-        /// (Encoding.Unicode). Callers clear dirty after this returns.
+        /// (Encoding.Unicode). A write clears dirty; a cancelled dialog leaves it as it was.
         /// </summary>
         private void savedata()
         {
@@ -388,6 +388,11 @@ namespace SmartDeviceProject2
             {
                 sfd.Filter = "Text files (*.txt)|*.txt|ini files (*.ini)|*.ini|All files (*.*)|*.*";
                 dr = sfd.ShowDialog();
+                // Cancel returns before the name is taken or anything is written.
+                if (dr == DialogResult.Cancel)
+                {
+                    return;
+                }
                 switch (sfd.FilterIndex)
                 {
                     case 1: fname = sfd.FileName + ".txt";
@@ -409,11 +414,6 @@ namespace SmartDeviceProject2
                         }
                         break;
                 }
-                // Cancel returns before anything is written.
-                if (dr == DialogResult.Cancel)
-                {
-                    return;
-                }
             }
             if (DocCode == null)
             {
@@ -423,7 +423,7 @@ namespace SmartDeviceProject2
                 writer.WriteLine(txt.Text);
                 writer.Flush();
                 writer.Close();
-                dirty = true;
+                dirty = false;
             }
             else 
             {
@@ -431,7 +431,7 @@ namespace SmartDeviceProject2
                 writer.WriteLine(txt.Text);
                 writer.Flush();
                 writer.Close();
-                dirty = true;
+                dirty = false;
             }            
         }
         /// <summary>
@@ -452,8 +452,8 @@ namespace SmartDeviceProject2
         }
         /// <summary>
         /// Clears the editor for a new document, asking first when there are unsaved edits. Yes
-        /// saves and then clears, No clears without saving, and Cancel leaves the text, the name
-        /// and the flag as they are. With no edits it clears at once.
+        /// saves and then clears, No clears without saving, and Cancel (or cancelling the save)
+        /// leaves the text, the name and the flag as they are. With no edits it clears at once.
         /// </summary>
         private void checkdirty()
         {
@@ -465,6 +465,11 @@ namespace SmartDeviceProject2
                 if (result == DialogResult.Yes)
                 {
                     savedata();
+                    // A cancelled save dialog leaves dirty set, and then the text stays.
+                    if (dirty)
+                    {
+                        return;
+                    }
                     txt.Text = "";
                     fname = "";
                     dirty = false;
@@ -486,16 +491,16 @@ namespace SmartDeviceProject2
         }
         /// <summary>
         /// The encoding is detected first and then used to read, so the loaded text and later saves
-        /// keep it. File.Exists also covers a cancelled dialog. Any exception is reported as the
-        /// file being open in other software.
+        /// keep it. A cancelled dialog loads nothing, even when the last file's name is still in
+        /// it. Any exception is reported as the file being open in other software.
         /// </summary>
         private void mopen_Click(object sender, EventArgs e)
         {
             try
             {
                 ofd.Filter = "Text files (*.txt)|*.txt|ini files (*.ini)|*.ini|All files (*.*)|*.*";
-                ofd.ShowDialog();
-                if (File.Exists(ofd.FileName))
+                DialogResult dr = ofd.ShowDialog();
+                if (dr == DialogResult.OK && File.Exists(ofd.FileName))
                 {
                     fname = ofd.FileName;
                     DocCode = DetermineFileType(ofd.FileName);
@@ -513,12 +518,15 @@ namespace SmartDeviceProject2
 
         /// <summary>
         /// Sets fname from the dialog before calling savedata, so savedata finds a name and skips
-        /// its own dialog. The encoding defaults match those in savedata.
+        /// its own dialog. Cancel writes nothing. The encoding defaults match those in savedata.
         /// </summary>
         private void msaveas_Click(object sender, EventArgs e)
         {
             sfd.Filter = "Text files (*.txt)|*.txt|ini files (*.ini)|*.ini|All files (*.*)|*.*";
-            sfd.ShowDialog();
+            if (sfd.ShowDialog() == DialogResult.Cancel)
+            {
+                return;
+            }
             switch (sfd.FilterIndex)
             {
                 case 1:
@@ -550,9 +558,6 @@ namespace SmartDeviceProject2
         private void msave_Click(object sender, EventArgs e)
         {
             savedata();
-            // savedata sets dirty itself, so this line must come after the call to leave the
-            // document marked as saved.
-            dirty = false;            
         }
 
         /// <summary>
@@ -605,7 +610,6 @@ namespace SmartDeviceProject2
                 DocInfo.fwType = 0;
                 PrintAPI.StartDoc(PagePrint.hdc, ref DocInfo);
                 PrintAPI.RECT Page1 = new PrintAPI.RECT();
-                PrintAPI.StartDoc(PagePrint.hdc, ref DocInfo);
                 bool StartPrint = false;
                 int SourceLength = txt.Text.Length;
                 IntPtr hWnd = (IntPtr)0;
@@ -643,7 +647,7 @@ namespace SmartDeviceProject2
                     PrintAPI.StartPage(PagePrint.hdc);
                     // Empty text skips this loop, so a single page with only its number is
                     // printed.
-                    while (RowNum < CanPrintRow && LastIndex > 0 && count > 0)
+                    while (RowNum < CanPrintRow && LastIndex >= 0 && count > 0)
                     {
                         while (true)
                         {
@@ -745,9 +749,11 @@ namespace SmartDeviceProject2
                 }                
                 PrintAPI.EndDoc(PagePrint.hdc);
                 PrintAPI.DeleteDC(PagePrint.hdc);
+                PrintAPI.DeleteObject(Font);
             }
             catch (Exception e1)
-            {         
+            {
+                MessageBox.Show("Print error " + e1.Message);
             }
         }        
         public PrintAPI.LOGFONT SetLOGFONT()
@@ -811,6 +817,7 @@ namespace SmartDeviceProject2
             SourceString = this.SourceString.Remove(CutStringLocation, CutStringLength);
             txt.Text = SourceString;
             txt.SelectionStart = CutStringLocation;
+            dirty = true;
         }
 
         /// <summary>
@@ -1084,8 +1091,8 @@ namespace SmartDeviceProject2
         }
         /// <summary>
         /// Without case matching, this replaces the text as typed and then its case-swapped form
-        /// from WordChange, so "Cat" also replaces "cAT". string.Replace throws ArgumentException
-        /// on an empty search string.
+        /// from WordChange in the text between, so "Cat" also replaces "cAT" and inserted text is
+        /// not replaced again. string.Replace throws ArgumentException on an empty search string.
         /// </summary>
         private void ReplaceAll(object sender, EventArgs e)
         {
@@ -1095,9 +1102,13 @@ namespace SmartDeviceProject2
             MachEng = ReplaceF.ReturnMarch();
             if (!MachEng)
             {
-                SourceText = SourceText.Replace(SourceStr, DescStr);
+                string[] Parts = SourceText.Split(new string[] { SourceStr }, StringSplitOptions.None);
                 SourceStr = WordChange(SourceStr);
-                SourceText = SourceText.Replace(SourceStr, DescStr);
+                for (int i = 0; i < Parts.Length; i++)
+                {
+                    Parts[i] = Parts[i].Replace(SourceStr, DescStr);
+                }
+                SourceText = string.Join(DescStr, Parts);
             }
             else
             {
@@ -1371,6 +1382,8 @@ namespace SmartDeviceProject2
         private void Form1_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             checkdirty();
+            // Still dirty means Cancel, or a cancelled save, so the window stays open.
+            e.Cancel = dirty;
         }
     }
 }

@@ -97,5 +97,8 @@ namespace CEPrinter
 
         [DllImport("coredll.dll")]
         public static extern bool DeleteDC(IntPtr hdc);
+
+        [DllImport("coredll.dll")]
+        public static extern bool DeleteObject(IntPtr hObject);
     }
 }

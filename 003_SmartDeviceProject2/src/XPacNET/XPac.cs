@@ -276,10 +276,10 @@ namespace XPacNET
         public static extern void pac_DoEvents();
 
         /// <summary>
-        /// PurgeComm from the Windows API, exposed so a port handle from uart_Open can have its
+        /// PurgeComm from the Windows CE API (coredll.dll), exposed so a port handle from uart_Open can have its
         /// buffers cleared. dwFlags selects which buffers are cleared.
         /// </summary>
-        [DllImport("kernel32.dll", EntryPoint = "PurgeComm")]
+        [DllImport("coredll.dll", EntryPoint = "PurgeComm")]
         public static extern bool PurgeComm(IntPtr hPort, uint dwFlags);
 
         /// <summary>
@@ -521,7 +521,7 @@ namespace XPacNET
             }
 
             [DllImport("XPacSDK_CE.dll", EntryPoint = "_pac_slot_inp")]
-            public static extern void pac_slot_inp(byte slot, int addr);
+            public static extern byte pac_slot_inp(byte slot, int addr);
 
             [DllImport("XPacSDK_CE.dll", EntryPoint = "_pac_slot_outp")]
             public static extern void pac_slot_outp(byte slot, int addr, byte value);
