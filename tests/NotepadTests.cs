@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -137,7 +138,8 @@ public class NotepadTests
         Form1 f = Editor(string.Join("\n", Enumerable.Range(1, 120).Select(n => "line" + n)) + "\n" + words + "\nend.");
         Stand.Call(f, "mprint_Click", null, EventArgs.Empty);
         f.Dispose();
-        var rows = File.ReadAllLines(output).Where(l => l.StartsWith("Text ")).Select(l => l.Split(new[] { ' ' }, 4)[3]).ToList();
+        Func<List<string>> printed = () => File.ReadAllLines(output).Where(l => l.StartsWith("Text ")).Select(l => l.Split(new[] { ' ' }, 4)[3]).ToList();
+        List<string> rows = printed();
         Assert.Equal(new[] { "Page 1", "Page 2" }, rows.Where(r => r.StartsWith("Page ")).ToArray());
         Assert.Equal("line63", rows[rows.IndexOf("Page 1") - 2]);
         Assert.Equal("line64", rows[rows.IndexOf("Page 1") + 1]);
@@ -153,6 +155,6 @@ public class NotepadTests
         Environment.SetEnvironmentVariable("CEPRINTER", null);
         f.Dispose();
         Assert.True(ended);
-        Assert.Equal(new[] { "a", "Page 1" }, File.ReadAllLines(output).Where(l => l.StartsWith("Text ")).Select(l => l.Split(new[] { ' ' }, 4)[3]).ToArray());
+        Assert.Equal(new[] { "a", "Page 1" }, printed());
     }
 }

@@ -100,15 +100,7 @@ namespace DCON_Utility
         /// </summary>
         private void OnFormActivated(string id)
         {
-            activated = true;
-            try
-            {
-                ShowSearchOption();
-            }
-            catch (Exception)
-            {
-                // A range that is not a number is not saved here; Start Search reports it.
-            }
+            frmMain_Activated(this, EventArgs.Empty);
             Cursor.Current = current;
             statusBar.Text = "";
             Application.DoEvents();
