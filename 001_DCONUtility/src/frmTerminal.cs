@@ -79,19 +79,19 @@ namespace DCON_Utility
         private void frmTerminal_Load(object sender, System.EventArgs e)
         {
             int selIndex = -1;
-            int serneric = 0;
+            int portIndex = 0;
             string bkPortName = string.Empty;
             // Picks the port name that gets the "[Backplane]" tag for each OSPlatform value. With
             // no match, nothing is tagged.
-            if (Utility.OSPlatform == 1)
+            if (Utility.OSPlatform == (int)OSType.PXA270)
             {
                 bkPortName = "COM0";
             }
-            else if (Utility.OSPlatform == 2)
+            else if (Utility.OSPlatform == (int)OSType.PXA720)
             {
                 bkPortName = "COM1";
             }
-            else if (Utility.OSPlatform == 3)
+            else if (Utility.OSPlatform == (int)OSType.XP)
             {
                 bkPortName = "COM1";
             }
@@ -130,9 +130,9 @@ namespace DCON_Utility
                     cboComport.Items.Add(portString);
 
                 if (portString == portName)
-                    selIndex = serneric;
+                    selIndex = portIndex;
                 
-                serneric++;
+                portIndex++;
             }
 
             // If the configured port is not among the system ports, it is listed after them and
@@ -525,9 +525,9 @@ namespace DCON_Utility
                 cboBaudrate.SelectedIndex = 0;
                 cboChecksum.SelectedIndex = 0;
 
-                // The backplane setup applies only when OSPlatform is above 0 and the tagged port
+                // The backplane setup applies only when OSPlatform is not PC and the tagged port
                 // is chosen. Serial settings are then locked.
-                if (Utility.OSPlatform > 0 && selectedComport.IndexOf("[Backplane]") >= 0)
+                if (Utility.OSPlatform > (int)OSType.PC && selectedComport.IndexOf("[Backplane]") >= 0)
                 {
                     io.netAddress = 0;
                     lbAddress.Text = "Slot";
