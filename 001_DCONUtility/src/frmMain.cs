@@ -155,7 +155,7 @@ namespace DCON_Utility
                 s += " || Address:" + io.netAddress.ToString() + string.Format("[{0:X2}h]", io.netAddress);
             }
             s += " || Baud Rate:" + Var.BaudRateSelection[io.useBaudrate].ToString();
-            s += " || Checksum:" + Var.checksumStr[(int)io.useChecksum];
+            s += " || Checksum:" + Var.checksumStr[io.useChecksum];
             statusBar.Text = s;
             // Search progress arrives on the UI thread during the search, so DoEvents lets the
             // status bar and progress bar repaint before the next step.
@@ -187,7 +187,7 @@ namespace DCON_Utility
             lstV.Items[index].SubItems.Add(subitem);
 
             subitem = new ListViewItem.ListViewSubItem();
-            subitem.Text = Var.checksumStr[(int)io.useChecksum];
+            subitem.Text = Var.checksumStr[io.useChecksum];
             lstV.Items[index].SubItems.Add(subitem);
 
             // A format subitem is added only for None, Odd or Even parity. Any other parity adds
@@ -223,7 +223,7 @@ namespace DCON_Utility
             lstV.Items[index].SubItems.Add(subitem);
 
             subitem = new ListViewItem.ListViewSubItem();
-            subitem.Text = "[" + Var.protocolStr[(int)io.useProtocol] + "]" + io.module.ioDescr;
+            subitem.Text = "[" + Var.protocolStr[io.useProtocol] + "]" + io.module.ioDescr;
             lstV.Items[index].SubItems.Add(subitem);
 
             IOList.Add(io);
@@ -422,7 +422,7 @@ namespace DCON_Utility
                         // slot is switched for backplane modules, and then its configuration
                         // library is loaded from the application folder; the port is closed
                         // afterwards.
-                        IOAPI.uart_Open(myIO.usePort, Var.BaudRateSelection[myIO.useBaudrate], (byte)myIO.useDataBit, (byte)myIO.useParity, (byte)myIO.useStopBit);
+                        IOAPI.uart_Open(myIO.usePort, Var.BaudRateSelection[myIO.useBaudrate], myIO.useDataBit, myIO.useParity, myIO.useStopBit);
                         if (myIO.slotLocate >= 0)
                         {
                             Platform.ChangeToSlot((byte)myIO.slotLocate);
@@ -461,7 +461,7 @@ namespace DCON_Utility
                         Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
                         Cursor.Show();
                         Application.DoEvents();
-                        IOAPI.uart_Open(myIO.usePort, Var.BaudRateSelection[myIO.useBaudrate], (byte)myIO.useDataBit, (byte)myIO.useParity, (byte)myIO.useStopBit);
+                        IOAPI.uart_Open(myIO.usePort, Var.BaudRateSelection[myIO.useBaudrate], myIO.useDataBit, myIO.useParity, myIO.useStopBit);
                         if (myIO.slotLocate >= 0)
                         {
                             Platform.ChangeToSlot((byte)myIO.slotLocate);

@@ -260,8 +260,8 @@ namespace DCON_Utility
             lstCmd.Items.Add(txtCmd.Text);
             // The port is opened for each send and closed on every exit path, including both
             // format-error returns. Nothing stays open between clicks.
-            if (IOAPI.uart_Open(port, io.useBaudrate, (byte)io.useDataBit,
-                (byte)io.useParity, (byte)io.useStopBit) == 0)                             
+            if (IOAPI.uart_Open(port, io.useBaudrate, io.useDataBit,
+                io.useParity, io.useStopBit) == 0)                             
             {
 
                 if (cboProtocol.SelectedIndex == 0)
