@@ -441,7 +441,6 @@ namespace SmartDeviceProject2
         /// </summary>
         public Encoding DetermineFileType(string aFileName)
         {
-            string _Encoding = String.Empty;
             Encoding _Returner;
             StreamReader sr = new StreamReader(aFileName, true);
             //we have to read before CurrentEncoding info is available:
@@ -510,7 +509,7 @@ namespace SmartDeviceProject2
                     reader.Close();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessageBox.Show("The file to be other software open!!");
             }
@@ -572,7 +571,7 @@ namespace SmartDeviceProject2
             {
                 PagePrint = new PrintAPI.PRINTDLG();
                 int ErrorCode = 0;
-                int SizeStruct = (int)Marshal.SizeOf(PagePrint);
+                int SizeStruct = Marshal.SizeOf(PagePrint);
                 bool ReturnValue;
                 // PrintDlg needs cbStruct to hold the structure size before the call.
                 PagePrint.cbStruct = (uint)SizeStruct;
@@ -595,8 +594,7 @@ namespace SmartDeviceProject2
                     return;
                 }
                 PrintAPI.GetLastError();
-                PrintAPI.LOGFONT Logfont = new PrintAPI.LOGFONT();
-                Logfont = SetLOGFONT();
+                PrintAPI.LOGFONT Logfont = SetLOGFONT();
                 IntPtr Font = PrintAPI.CreateFontIndirect(ref Logfont);
                 // The font is selected into the printer context before any text is drawn, so every
                 // ExtTextOut below uses it.
@@ -611,8 +609,6 @@ namespace SmartDeviceProject2
                 PrintAPI.StartDoc(PagePrint.hdc, ref DocInfo);
                 PrintAPI.RECT Page1 = new PrintAPI.RECT();
                 bool StartPrint = false;
-                int SourceLength = txt.Text.Length;
-                IntPtr hWnd = (IntPtr)0;
                 string PrintPageData = "";
                 string PageData = "";
                 int g_PPI_X_Scr = PrintAPI.GetDeviceCaps(PagePrint.hdc, 88);
@@ -636,11 +632,11 @@ namespace SmartDeviceProject2
                 // Characters per row. Each margin is divided by 1000 in integers before the
                 // multiply, so 1500 counts as 1 times the per-unit value and anything under 1000
                 // counts as 0.
-                int count = (int)((g_TextArea_X - Border - PagePrint.rcMargin.right / 1000 * g_PPI_X_Scr -
-                    PagePrint.rcMargin.left / 1000 * g_PPI_X_Scr) / CharWidth);
+                int count = (g_TextArea_X - Border - PagePrint.rcMargin.right / 1000 * g_PPI_X_Scr -
+                    PagePrint.rcMargin.left / 1000 * g_PPI_X_Scr) / CharWidth;
                 // Rows per page, from the usable height and the font height.
-                int CanPrintRow = (int)((g_TextArea_Y - PagePrint.rcMargin.top / 1000 * g_PPI_Y_Scr -
-                    PagePrint.rcMargin.bottom / 1000 * g_PPI_Y_Scr) / LineHeight);
+                int CanPrintRow = (g_TextArea_Y - PagePrint.rcMargin.top / 1000 * g_PPI_Y_Scr -
+                    PagePrint.rcMargin.bottom / 1000 * g_PPI_Y_Scr) / LineHeight;
                 while (true)
                 {
                     
@@ -759,13 +755,13 @@ namespace SmartDeviceProject2
         public PrintAPI.LOGFONT SetLOGFONT()
         {
             PrintAPI.LOGFONT Logfont = new PrintAPI.LOGFONT();
-            int LOGPIXELSX = (int)PrintAPI.GetDeviceCaps(PagePrint.hdc, 88);
+            int LOGPIXELSX = PrintAPI.GetDeviceCaps(PagePrint.hdc, 88);
             PrintAPI.GetDeviceCaps(PagePrint.hdc, 90);  
             PrintAPI.GetDeviceCaps(PagePrint.hdc, 110); 
             PrintAPI.GetDeviceCaps(PagePrint.hdc, 111);
             // Converts points to device units as size × dpi / 72, so 10 pt at 600 dpi gives 6000 /
             // 72 = 83.
-            Logfont.lfHeight = (int)((FontF.ReturnSize() * LOGPIXELSX / 72));
+            Logfont.lfHeight = FontF.ReturnSize() * LOGPIXELSX / 72;
             Logfont.lfWidth = 0;
             Logfont.lfEscapement = 0;
             Logfont.lfFaceName = FontF.ReturnFontName();
@@ -877,7 +873,6 @@ namespace SmartDeviceProject2
         private void Search(object sender, EventArgs e)
         {
             string SearchStr = Find.ReturnSearchString() ;
-            string TextBoxText = txt.Text;
             MachEng = Find.ReturnMarch();
             int location;
             if (Find.ReturnUpOrDown())
@@ -979,7 +974,7 @@ namespace SmartDeviceProject2
             // to the last index because it may sit after the final character.
             if (PrevSearchLocation == 0)
             {
-                digits = (int)txt.SelectionStart;
+                digits = txt.SelectionStart;
                 if (digits >= TextBoxText.Length)
                 {
                     digits = TextBoxText.Length - 1;
@@ -1307,8 +1302,7 @@ namespace SmartDeviceProject2
         private void txt_KeyDown(object sender, KeyEventArgs e)
         {            
             dirty = true;
-            Keys tmpKey = e.KeyCode;
-            ShortKey(tmpKey,e);
+            ShortKey(e.KeyCode,e);
         }
         /// <summary>
         /// Menu shortcuts appear only in the item text, so the keys are matched here. The handlers
