@@ -471,7 +471,6 @@ namespace SmartDeviceProject2
                     }
                     txt.Text = "";
                     fname = "";
-                    dirty = false;
                 }
                 if (result == DialogResult.No)
                 {
@@ -551,7 +550,6 @@ namespace SmartDeviceProject2
                     break;
             }            
             savedata();
-            dirty = false;
         }
 
         private void msave_Click(object sender, EventArgs e)
